@@ -74,10 +74,10 @@ namespace Sample
             /************************************************************************/
             ReportSectionData data3 = new ReportSectionData(getData_2(), false);
             // Define a Painter
-            Painter painter2 = new Painter("0", ActionZone.BODY, ConditionType.LESS, -1, (int)(data3.getDataTable().Columns.Count - 1), Color.Red);
+            Painter painter2 = new Painter("0", ActionZone.cell, ConditionType.smaller, -1, (int)(data3.getDataTable().Columns.Count - 1), Color.Red);
             // Both painters act on the same column with opposite conditions against "0", so each
             // body cell there gets at most one of the two colors.
-            Painter painter1 = new Painter("0", ActionZone.BODY, ConditionType.GRT, -1, (int)(data3.getDataTable().Columns.Count - 1), Color.LightGreen);
+            Painter painter1 = new Painter("0", ActionZone.cell, ConditionType.bigger, -1, (int)(data3.getDataTable().Columns.Count - 1), Color.LightGreen);
             // Add Painters to the data object
             data3.addPainter(painter2);
             data3.addPainter(painter1);
@@ -89,7 +89,7 @@ namespace Sample
             // The three arrays hold one entry per value column of getData_2, which are the three
             // columns after the date. All three must keep the same length as that column count.
             graphPart.ArWidthLine = new float[3] { 3,1,1 };
-            graphPart.ArTypeGraph = new TypeGraph[3] { TypeGraph.LINE,TypeGraph.LINE,TypeGraph.DASHLINE };
+            graphPart.ArTypeGraph = new TypeGraph[3] { TypeGraph.curve,TypeGraph.curve,TypeGraph.dashLine };
             graphPart.ArColorGraph = new Color[3] { Color.Red, Color.Green, Color.Tan }; // You could also use your own custom color (for example Color.FromArgb(222,112,255);
 
             // PS : RelativePath is only important if you need to generate the html file. If you only need to have the Graph alone as a return of your Http web service for example, you don't have to set this property.
@@ -106,7 +106,7 @@ namespace Sample
             /* Image part                                                           */
             /************************************************************************/
             ReportSectionImage image = new ReportSectionImage(AppPath + @"\sampleImage.jpg");
-            image.Position = Position.MIDDLE; // Set the position of our sample image..the default position is left
+            image.Position = Position.center; // Set the position of our sample image..the default position is left
             // This must match the file name used in the constructor so the page finds the picture
             // when it sits in the same folder as sample.html.
             image.RelativePath = "sampleImage.jpg";

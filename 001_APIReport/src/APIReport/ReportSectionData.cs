@@ -181,6 +181,11 @@ namespace APIReport
             get { return dt; }
             set { dt = value; }
         }
+        /// <summary>the table shown by this section</summary>
+        public DataTable getDataTable()
+        {
+            return dt;
+        }
         public string UniqueMergeTitle
         {
             get { return uniqueMergeTitle; }

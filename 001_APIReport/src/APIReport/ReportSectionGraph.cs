@@ -500,11 +500,13 @@ namespace APIReport
 					}
 					else list.Add((double)(alX[j]), Convert.ToDouble(alList[j]));
 				}
-				if (typeGraph == TypeGraph.curve)
+				if (typeGraph == TypeGraph.curve || typeGraph == TypeGraph.dashLine)
 				{
 					ZedGraph.LineItem myCurve = masterPane.AddCurve(name,
 						list, color,SymbolType.None);
 					myCurve.Line.Width = width;
+					if (typeGraph == TypeGraph.dashLine)
+						myCurve.Line.Style = System.Drawing.Drawing2D.DashStyle.Dash;
 				}
 				else if (typeGraph == TypeGraph.bar)
 				{
