@@ -303,6 +303,7 @@ namespace APIReport
                     {
                         sb.Append(" \" width=\"" + mySectionData.ColWidth[i] + "\"");
                     }
+                    else sb.Append(" \" ");
 
                     sb.Append("height=\"" + mySectionData.HeightRow + "\" bgcolor=\"#" + getHtmlColor(mySectionData.BgColorColumnTitle[i]));
 
