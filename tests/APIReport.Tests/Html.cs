@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
+// libgdiplus under Mono is not thread-safe: two tests measuring strings at once crash the test host
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace APIReport.Tests
 {
     /// <summary>Reads the tables back out of getResult's HTML</summary>
