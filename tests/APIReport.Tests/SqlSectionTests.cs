@@ -53,6 +53,19 @@ namespace APIReport.Tests
         }
 
         [Fact]
+        public void EachQueryGivesItsConnectionBack()
+        {
+            string onePooled = server.ConnectionString + ";Max Pool Size=1";
+
+            Assert.Throws<Exception>(() => new ReportSectionData(onePooled, "select * from missing_table", false));
+            Assert.Equal(2, new ReportSectionData(onePooled, clients, false).Dt.Rows.Count);
+            Assert.Equal(2, new ReportSectionData(onePooled, clients, false, false).Dt.Rows.Count);
+            Assert.Throws<Exception>(() => new ReportSectionGraph(500, 250, "T", "X", "Y", GraphSectionTests.tempFile(".png"), "select from", onePooled));
+            new ReportSectionGraph(500, 250, "Orders", "Name", "Orders", GraphSectionTests.tempFile(".png"), "select name, orders from clients", onePooled);
+            Assert.Equal(2, new ReportSectionData(onePooled, clients, false).Dt.Rows.Count);
+        }
+
+        [Fact]
         public void FailuresAreWrapped()
         {
             Exception refused = Assert.Throws<Exception>(() => new ReportSectionData(server.ConnectionString, "select * from missing_table", false));

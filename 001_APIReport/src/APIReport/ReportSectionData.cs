@@ -59,17 +59,19 @@ namespace APIReport
             //try to open the connection with the sql server
             try
             {
-                SqlConnection conn = new SqlConnection(connectionString);
-                conn.Open();
-                //then create the sql command ans set the timeout period
-                SqlCommand cmd = new SqlCommand(sqlStatment, conn);
-                // Timeout is in seconds, as SqlCommand defines it.
-                cmd.CommandTimeout = 1000;
-                //then get all wanted data and fill them into the datatable
-                Dt = new DataTable();
-                // Load consumes the reader; any failure here reaches the catch blocks below and is
-                // wrapped in a plain Exception with the original as inner exception.
-                Dt.Load(cmd.ExecuteReader());
+                using (SqlConnection conn = new SqlConnection(connectionString))
+                {
+                    conn.Open();
+                    //then create the sql command ans set the timeout period
+                    SqlCommand cmd = new SqlCommand(sqlStatment, conn);
+                    // Timeout is in seconds, as SqlCommand defines it.
+                    cmd.CommandTimeout = 1000;
+                    //then get all wanted data and fill them into the datatable
+                    Dt = new DataTable();
+                    // Load consumes the reader; any failure here reaches the catch blocks below and is
+                    // wrapped in a plain Exception with the original as inner exception.
+                    Dt.Load(cmd.ExecuteReader());
+                }
             }
             catch (System.InvalidOperationException exc)
             {
@@ -105,14 +107,16 @@ namespace APIReport
             //try to open the connection with the sql server
             try
             {
-                SqlConnection conn = new SqlConnection(connectionString);
-                conn.Open();
-                //then create the sql command ans set the timeout period
-                SqlCommand cmd = new SqlCommand(sqlStatment, conn);
-                cmd.CommandTimeout = 1000;
-                //then get all wanted data and fill them into the datatable
-                Dt = new DataTable();
-                Dt.Load(cmd.ExecuteReader());
+                using (SqlConnection conn = new SqlConnection(connectionString))
+                {
+                    conn.Open();
+                    //then create the sql command ans set the timeout period
+                    SqlCommand cmd = new SqlCommand(sqlStatment, conn);
+                    cmd.CommandTimeout = 1000;
+                    //then get all wanted data and fill them into the datatable
+                    Dt = new DataTable();
+                    Dt.Load(cmd.ExecuteReader());
+                }
             }
             catch (System.InvalidOperationException exc)
             {

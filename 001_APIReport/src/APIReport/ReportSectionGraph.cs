@@ -228,14 +228,16 @@ namespace APIReport
 
 			try
 			{
-				SqlConnection con = new SqlConnection(connectionString);
-				con.Open();
+				using (SqlConnection con = new SqlConnection(connectionString))
+				{
+					con.Open();
 
-				SqlCommand cmd = new SqlCommand(sqlStatment, con);
-				// CommandTimeout is in seconds, so 1000 gives about 16.7 minutes.
-				cmd.CommandTimeout = 1000;
-				dt = new DataTable();
-				dt.Load(cmd.ExecuteReader());
+					SqlCommand cmd = new SqlCommand(sqlStatment, con);
+					// CommandTimeout is in seconds, so 1000 gives about 16.7 minutes.
+					cmd.CommandTimeout = 1000;
+					dt = new DataTable();
+					dt.Load(cmd.ExecuteReader());
+				}
 			}
 			catch (System.InvalidOperationException ex)
 			{
