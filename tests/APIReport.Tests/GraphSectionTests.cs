@@ -81,6 +81,26 @@ namespace APIReport.Tests
         }
 
         [Fact]
+        public void ACellHoldingTwoNumbersIsDrawnAsTheFirst()
+        {
+            string[] paths = { tempFile(".png"), tempFile(".png") };
+            for (int i = 0; i < 2; i++)
+            {
+                DataTable dt = new DataTable();
+                dt.Columns.Add("X", typeof(double));
+                dt.Columns.Add("Y", i == 0 ? typeof(string) : typeof(double));
+                dt.Rows.Add(1.0, i == 0 ? "3/4" : (object)3.0);
+                dt.Rows.Add(2.0, i == 0 ? "1-2" : (object)1.0);
+                dt.Rows.Add(3.0, i == 0 ? "2 / 3" : (object)2.0);
+                render(new ReportSectionGraph(400, 300, "Parts", "X", "Y", paths[i], dt));
+            }
+
+            Assert.Equal(File.ReadAllBytes(paths[1]), File.ReadAllBytes(paths[0]));
+            File.Delete(paths[0]);
+            File.Delete(paths[1]);
+        }
+
+        [Fact]
         public void ATableWithNoRowsHasNoXList()
         {
             DataTable dt = new DataTable();

@@ -290,7 +290,7 @@ namespace APIReport
 							catch
 							{
 								string strTemp = Convert.ToString(dt.Rows[row][col]).Replace(",", ".");
-								string pattern = @"(-)?\d+(.\d+)?";
+								string pattern = @"(-)?\d+(\.\d+)?";
 								if (Regex.IsMatch(strTemp, pattern))
 								{
 									// The en-US culture makes the dot the decimal separator
