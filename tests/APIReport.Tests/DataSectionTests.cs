@@ -44,6 +44,9 @@ namespace APIReport.Tests
 
             Assert.Equal(new[] { "Name" }, Html.header(render(new ReportSectionData(table(new[] { "Name", "Blank", "Null" }, row), false))).ConvertAll(m => m.Groups["text"].Value));
             Assert.Equal(3, Html.header(render(new ReportSectionData(table(new[] { "Name", "Blank", "Null" }, row), false, false))).Count);
+
+            var blank = Html.rows(render(new ReportSectionData(table(new[] { "Blank", "Null" }, new object[] { "", DBNull.Value }), false, false)))[0];
+            Assert.Equal(blank[0].Groups["width"].Value, blank[1].Groups["width"].Value);
         }
 
         [Fact]

@@ -876,8 +876,7 @@ namespace APIReport
             for (avgCheck = 0; avgCheck < avg.Count; avgCheck++)
             {
                 // Weight of each column is the mean of its average and maximum character count. If
-                // every cell is empty, complete is 0 and the division below becomes a double
-                // division by zero.
+                // every cell is empty, complete is 0 and the columns share the width equally.
                 complete += ((int)avg[avgCheck] + (int)max[avgCheck]) / 2;
             }
 
@@ -886,7 +885,10 @@ namespace APIReport
                 // Spreads the width left after padding by weight. Example: TotalWidth 800, padding
                 // 6, 2 columns with weights 10 and 30 -> 800-24 = 776; the columns get 12+194 =
                 // 206 and 12+582 = 594.
-                colWidth[avgCheck] = 2 * CellPaddingHorizontal + Convert.ToInt32(((Convert.ToDouble((int)avg[avgCheck]) + Convert.ToDouble((int)max[avgCheck])) / 2 / Convert.ToDouble(complete)) * Convert.ToDouble(TotalWidth - 2 * CellPaddingHorizontal * avg.Count));
+                if (complete == 0)
+                    colWidth[avgCheck] = 2 * CellPaddingHorizontal + (TotalWidth - 2 * CellPaddingHorizontal * avg.Count) / avg.Count;
+                else
+                    colWidth[avgCheck] = 2 * CellPaddingHorizontal + Convert.ToInt32(((Convert.ToDouble((int)avg[avgCheck]) + Convert.ToDouble((int)max[avgCheck])) / 2 / Convert.ToDouble(complete)) * Convert.ToDouble(TotalWidth - 2 * CellPaddingHorizontal * avg.Count));
             }
 
 
