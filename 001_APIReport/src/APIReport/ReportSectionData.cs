@@ -926,10 +926,10 @@ namespace APIReport
                     }
                     else //calculation - take the needed stuff and redistribute (based on the  surplus space)
                     {
-                        // Otherwise roomy columns shrink to their measured width, and tight
+                        // Otherwise roomy columns shrink to their measured width plus padding, and tight
                         // columns grow by their shortfall times the slack/shortfall ratio.
                         if (colWidth[avgCheck] > (int)measure[avgCheck])
-                            colWidth[avgCheck] = colWidth[avgCheck] + (int)measure[avgCheck] - colWidth[avgCheck];
+                            colWidth[avgCheck] = colWidth[avgCheck] + (int)measure[avgCheck] + 2 * CellPaddingHorizontal - colWidth[avgCheck];
 
                         if ((int)measure[avgCheck] > colWidth[avgCheck])
                             colWidth[avgCheck] = colWidth[avgCheck] + Convert.ToInt32(Convert.ToDouble((int)measure[avgCheck] - (colWidth[avgCheck] - 2 * CellPaddingHorizontal)) * Convert.ToDouble(substractionToWhite) / Convert.ToDouble(neededOversize));
