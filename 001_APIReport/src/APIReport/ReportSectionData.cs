@@ -526,15 +526,14 @@ namespace APIReport
             int finalResult = 0;
             string word = "";
             Bitmap objBitmap = new Bitmap(1, 1);         //Create Bitmap graphic
-            Graphics objGraphics = Graphics.FromImage(objBitmap);
+            Graphics objGraphics;
             int result = 0;
 
             for (int i = 0; i < sentence.Length; i++)
             {
                 if (sentence[i] == ' ')
                 {
-                    // A new Graphics is made per word and disposed after measuring; the one
-                    // created at the start is replaced without being disposed.
+                    // A new Graphics is made per word and disposed after measuring.
                     objGraphics = Graphics.FromImage(objBitmap);
                     if (isCell)
                         result = Convert.ToInt32(objGraphics.MeasureString(word, FontCells[row][col]).Width / adjustementMeasureStringPixel);
@@ -559,6 +558,7 @@ namespace APIReport
             if (result > finalResult)
                 finalResult = result;
             objGraphics.Dispose();
+            objBitmap.Dispose();
             return finalResult;
         }
 
@@ -1010,6 +1010,7 @@ namespace APIReport
                 // Cleared so the column name can be replaced further down.
                 dt.Columns[count].ReadOnly = false;
                 //start the adjustment
+                objGraphics.Dispose();
                 objGraphics = Graphics.FromImage(objBitmap);
 
                 // Title text is wrapped in place by changing ColumnName. Spaces always break, and
@@ -1031,6 +1032,7 @@ namespace APIReport
                         else
                         {
                             temp += ch;
+                            objGraphics.Dispose();
                             objGraphics = Graphics.FromImage(objBitmap);
                             if (Convert.ToInt32(objGraphics.MeasureString(temp, FontTitle[count]).Width / adjustementMeasureStringPixel) > colWidth[count])
                             {
@@ -1048,6 +1050,8 @@ namespace APIReport
 
                 }
             }
+            objGraphics.Dispose();
+            objBitmap.Dispose();
         }
 
 
@@ -1068,6 +1072,7 @@ namespace APIReport
                 for (int colC = 0; colC < colWidth.Length; colC++)
                 {
                     //start the adjustment
+                    objGraphics.Dispose();
                     objGraphics = Graphics.FromImage(objBitmap);
 
                     // Long cell text is wrapped in place by inserting CRLF before the character
@@ -1096,6 +1101,8 @@ namespace APIReport
                     }
                 }
             }
+            objGraphics.Dispose();
+            objBitmap.Dispose();
         }
 
         public void setAlternatingRowBgColorAlgo1(Color firstColor, Color alternativeColor)

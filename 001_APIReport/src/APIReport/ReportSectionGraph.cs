@@ -262,6 +262,8 @@ namespace APIReport
 		{
 			//Load the X- axis
 			ArrayList alX = new ArrayList();
+			// One generator for every column without a fixed colour, so that each draws its own.
+			Random rand = new System.Random();
 
 			// Column 0 must be handled first, because setYList throws until the X list has been
 			// defined.
@@ -345,7 +347,6 @@ namespace APIReport
 						color = System.Drawing.Color.Cyan;
 					else
 					{
-						Random rand = new System.Random();
 						color = Color.FromArgb(rand.Next(0, 255), rand.Next(0, 255), rand.Next(0, 255));
 					}
 					setYList(alYTemp, dt.Columns[col].ColumnName, color);
@@ -529,16 +530,19 @@ namespace APIReport
 			finally
 			{
 				graphics.Dispose();
+				bitmap.Dispose();
 			}
 
 			// The image is saved as PNG, replacing any file already at ImagePath.
-			masterPane.GetImage().Save(this.ImagePath, System.Drawing.Imaging.ImageFormat.Png);
+			using (Image image = masterPane.GetImage())
+				image.Save(this.ImagePath, System.Drawing.Imaging.ImageFormat.Png);
 			// The saved file is reloaded so that Width and Height record the actual pixel size of
 			// the image.
-			Bitmap bitmap2=new Bitmap(this.ImagePath);
-
-			this.width = bitmap2.Width; 
-			this.height = bitmap2.Height;
+			using (Bitmap bitmap2=new Bitmap(this.ImagePath))
+			{
+				this.width = bitmap2.Width; 
+				this.height = bitmap2.Height;
+			}
 
 		}
 	}
