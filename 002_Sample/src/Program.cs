@@ -145,37 +145,38 @@ namespace Sample
             DataTable res = new DataTable();
             // This relative name resolves against the current working directory, not AppPath.
             // Running the program from another folder looks for the CSV there.
-            StreamReader sr = new StreamReader("dataSource1.csv");
-
-            string lineHeader = sr.ReadLine();
-            string[] arHeader = lineHeader.Split(',');
-
-            // The header line must hold at least six comma-separated names, or indexing arHeader
-            // throws. An empty file makes ReadLine return null, so the Split call above throws
-            // instead of producing an empty table.
-            for (int i = 0; i < 6; i++)
-                res.Columns.Add(arHeader[i]);
-
-            int nbRow = 0;
-            string row;
-            // At most ten data rows are read, and anything after them is ignored. The nbRow check
-            // comes first so that no eleventh line is consumed.
-            while (nbRow < 10 && (row = sr.ReadLine()) != null)
+            using (StreamReader sr = new StreamReader("dataSource1.csv"))
             {
-                nbRow++;
+                string lineHeader = sr.ReadLine();
+                string[] arHeader = lineHeader.Split(',');
 
-                // Fields are split on every comma with no handling of quotes. Each data row must
-                // have at least six fields, or ar[i] throws below. Extra fields are dropped.
-                string[] ar = row.Split(',');
-
-                DataRow r = res.NewRow();
-
+                // The header line must hold at least six comma-separated names, or indexing arHeader
+                // throws. An empty file makes ReadLine return null, so the Split call above throws
+                // instead of producing an empty table.
                 for (int i = 0; i < 6; i++)
-                {
-                    r[i] = ar[i];
-                }
+                    res.Columns.Add(arHeader[i]);
 
-                res.Rows.Add(r);
+                int nbRow = 0;
+                string row;
+                // At most ten data rows are read, and anything after them is ignored. The nbRow check
+                // comes first so that no eleventh line is consumed.
+                while (nbRow < 10 && (row = sr.ReadLine()) != null)
+                {
+                    nbRow++;
+
+                    // Fields are split on every comma with no handling of quotes. Each data row must
+                    // have at least six fields, or ar[i] throws below. Extra fields are dropped.
+                    string[] ar = row.Split(',');
+
+                    DataRow r = res.NewRow();
+
+                    for (int i = 0; i < 6; i++)
+                    {
+                        r[i] = ar[i];
+                    }
+
+                    res.Rows.Add(r);
+                }
             }
 
             return res;
@@ -188,35 +189,36 @@ namespace Sample
         static DataTable getData_2()
         {
             DataTable res = new DataTable();
-            StreamReader sr = new StreamReader("dataSource2.csv");
-
-            string lineHeader = sr.ReadLine();
-            string[] arHeader = lineHeader.Split(',');
-
-            // Same layout rules as getData_1, but with four columns: one date column followed by
-            // three value columns.
-            for (int i = 0; i < 4; i++)
-                res.Columns.Add(arHeader[i]);
-
-            int nbRow = 0;
-            string row;
-            while (nbRow < 10 && (row = sr.ReadLine()) != null)
+            using (StreamReader sr = new StreamReader("dataSource2.csv"))
             {
-                nbRow++;
+                string lineHeader = sr.ReadLine();
+                string[] arHeader = lineHeader.Split(',');
 
-                string[] ar = row.Split(',');
-
-                DataRow r = res.NewRow();
-
+                // Same layout rules as getData_1, but with four columns: one date column followed by
+                // three value columns.
                 for (int i = 0; i < 4; i++)
-                {
-                    if (i == 0)
-                        r[0] = Convert.ToDateTime(ar[0], new System.Globalization.CultureInfo("en-US", false).DateTimeFormat);
-                    else
-                        r[i] = ar[i];
-                }
+                    res.Columns.Add(arHeader[i]);
 
-                res.Rows.Add(r);
+                int nbRow = 0;
+                string row;
+                while (nbRow < 10 && (row = sr.ReadLine()) != null)
+                {
+                    nbRow++;
+
+                    string[] ar = row.Split(',');
+
+                    DataRow r = res.NewRow();
+
+                    for (int i = 0; i < 4; i++)
+                    {
+                        if (i == 0)
+                            r[0] = Convert.ToDateTime(ar[0], new System.Globalization.CultureInfo("en-US", false).DateTimeFormat);
+                        else
+                            r[i] = ar[i];
+                    }
+
+                    res.Rows.Add(r);
+                }
             }
 
             return res;
