@@ -20,7 +20,7 @@ namespace APIReport
 		/// The pane keeps the size passed to the constructor. The Width and Height properties are
 		/// not read when drawing.
 		/// </summary>
-		private ZedGraph.GraphPane masterPane;
+		private ZedGraph.GraphPane graphPane;
 		private ArrayList alX;
 		/// <summary>
 		/// There is one Hashtable per Y column, in column order. Each has the keys "list", "color",
@@ -182,7 +182,7 @@ namespace APIReport
 		/// This is set before any check in generateImage. After the first call, later calls return
 		/// at once, even if the first one threw.
 		/// </summary>
-		private bool alReadyGenerated = false;
+		private bool alreadyGenerated = false;
 
 		/// <summary>
 		/// Constructor of the Class ReportSectionGraph
@@ -198,9 +198,9 @@ namespace APIReport
 		/// in the order in which they are arranged in the dataTable</param>
 		public ReportSectionGraph(int width, int height, string title, string xCoordTitle, string yCoordTitle, string savePath, DataTable dt)
 		{
-			masterPane = new ZedGraph.GraphPane(new RectangleF(0, 0, width, height), title, xCoordTitle, yCoordTitle);
+			graphPane = new ZedGraph.GraphPane(new RectangleF(0, 0, width, height), title, xCoordTitle, yCoordTitle);
 			// The background is a gradient from white to light blue at 45 degrees.
-			masterPane.Fill = new ZedGraph.Fill(Color.White, Color.FromArgb(200, 200, 255), 45.0F);
+			graphPane.Fill = new ZedGraph.Fill(Color.White, Color.FromArgb(200, 200, 255), 45.0F);
 
 			this.ImagePath = savePath;
 			this.loadData(dt);
@@ -219,8 +219,8 @@ namespace APIReport
 		/// <param name="connectionString">The connection to the database</param>
 		public ReportSectionGraph(int width, int height, string title, string xCoordTitle, string yCoordTitle, string savePath, string sqlStatment, string connectionString)
 		{
-			masterPane = new ZedGraph.GraphPane(new RectangleF(0, 0, width, height), title, xCoordTitle, yCoordTitle);
-			masterPane.Fill = new ZedGraph.Fill(Color.White, Color.FromArgb(200, 200, 255), 45.0F);
+			graphPane = new ZedGraph.GraphPane(new RectangleF(0, 0, width, height), title, xCoordTitle, yCoordTitle);
+			graphPane.Fill = new ZedGraph.Fill(Color.White, Color.FromArgb(200, 200, 255), 45.0F);
 
 			this.ImagePath = savePath;
 
@@ -297,7 +297,7 @@ namespace APIReport
 								{
 									// The en-US culture makes the dot the decimal separator
 									// whatever the current culture.
-									result = Convert.ToDouble(Regex.Match(strTemp, pattern).Value.ToString(), new CultureInfo("en-US"));
+									result = Convert.ToDouble(Regex.Match(strTemp, pattern).Value, new CultureInfo("en-US"));
 								}
 
 							}
@@ -367,7 +367,7 @@ namespace APIReport
 			//It's a Date time
 			if (alXTemp[0].GetType() == typeof(DateTime))
 			{
-				masterPane.XAxis.Type = AxisType.Date;
+				graphPane.XAxis.Type = AxisType.Date;
 				// The span is taken between the first and last rows, and the absolute value makes
 				// the row order irrelevant. Under 24 hours the format is "HH:mm". Between 24 and
 				// 160 hours, say 48, it is "dd MMM HH:mm". At 160 hours or more it is "dd MMM yy".
@@ -375,10 +375,10 @@ namespace APIReport
 
 				//Get the times format depending on the scale
 				if (Math.Abs(tempTS.TotalHours) < 24)
-					masterPane.XAxis.Scale.Format = "HH:mm";
+					graphPane.XAxis.Scale.Format = "HH:mm";
 				else if (Math.Abs(tempTS.TotalHours) < 160)
-					masterPane.XAxis.Scale.Format = "dd MMM HH:mm";
-				else masterPane.XAxis.Scale.Format = "dd MMM yy";
+					graphPane.XAxis.Scale.Format = "dd MMM HH:mm";
+				else graphPane.XAxis.Scale.Format = "dd MMM yy";
 
 				//Create a new list with the adapted format for drawing the chart
 				alX = new ArrayList();
@@ -407,11 +407,11 @@ namespace APIReport
 				}
 
 				//We adapt it to the graph
-				masterPane.XAxis.Type = AxisType.Text;
+				graphPane.XAxis.Type = AxisType.Text;
 				// Text labels are drawn vertically at size 8 so long category names fit.
-				masterPane.XAxis.Scale.FontSpec.Angle = 90;
-				masterPane.XAxis.Scale.FontSpec.StringAlignment = StringAlignment.Far;
-				masterPane.XAxis.Scale.FontSpec.Size = 8;
+				graphPane.XAxis.Scale.FontSpec.Angle = 90;
+				graphPane.XAxis.Scale.FontSpec.StringAlignment = StringAlignment.Far;
+				graphPane.XAxis.Scale.FontSpec.Size = 8;
 
 			}
 
@@ -444,10 +444,9 @@ namespace APIReport
 		/// </summary>
 		public void generateImage()
 		{
-			if (this.alReadyGenerated) return; else this.alReadyGenerated = true;
+			if (this.alreadyGenerated) return; else this.alreadyGenerated = true;
 			// Curves are always rebuilt from alY, so the pane holds only this call's series.
-			masterPane.CurveList.Clear();
-			ZedGraph.BarItem myBar;
+			graphPane.CurveList.Clear();
 
 			if (alY.Count == 0)
 			{
@@ -463,7 +462,7 @@ namespace APIReport
 				{
 					labels[i] = (string)alX[i];
 				}
-				masterPane.XAxis.Scale.TextLabels = labels;
+				graphPane.XAxis.Scale.TextLabels = labels;
 			}
 
 			for (int i = 0; i < alY.Count; i++)
@@ -499,13 +498,13 @@ namespace APIReport
 					{
 						// On a text axis each point is placed at its ordinal, 0 to n-1, matching
 						// its label.
-						list.Add((double)(j), Convert.ToDouble(alList[j]));
+						list.Add(j, Convert.ToDouble(alList[j]));
 					}
 					else list.Add((double)(alX[j]), Convert.ToDouble(alList[j]));
 				}
 				if (typeGraph == TypeGraph.curve || typeGraph == TypeGraph.dashLine)
 				{
-					ZedGraph.LineItem myCurve = masterPane.AddCurve(name,
+					ZedGraph.LineItem myCurve = graphPane.AddCurve(name,
 						list, color,SymbolType.None);
 					myCurve.Line.Width = width;
 					if (typeGraph == TypeGraph.dashLine)
@@ -514,7 +513,7 @@ namespace APIReport
 				else if (typeGraph == TypeGraph.bar)
 				{
 					// Bars ignore the width override, which applies only to curves.
-					myBar = masterPane.AddBar(name, list, color);
+					graphPane.AddBar(name, list, color);
 					
 				}
 			}
@@ -525,7 +524,7 @@ namespace APIReport
 			Graphics graphics = Graphics.FromImage( bitmap );
 			try
 			{
-				this.masterPane.AxisChange( graphics );
+				this.graphPane.AxisChange( graphics );
 			}
 			finally
 			{
@@ -534,7 +533,7 @@ namespace APIReport
 			}
 
 			// The image is saved as PNG, replacing any file already at ImagePath.
-			using (Image image = masterPane.GetImage())
+			using (Image image = graphPane.GetImage())
 				image.Save(this.ImagePath, System.Drawing.Imaging.ImageFormat.Png);
 			// The saved file is reloaded so that Width and Height record the actual pixel size of
 			// the image.
