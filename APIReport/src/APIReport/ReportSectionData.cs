@@ -830,41 +830,41 @@ namespace APIReport
             ArrayList max = new ArrayList();
             ArrayList longestWord = new ArrayList();
             ArrayList measure = new ArrayList();
-            int result = 0;
-            int collengt = 0;
+            int rowNumber = 0;
+            int colLength = 0;
             foreach (DataRow row in Dt.Rows)
             {
-                result++;
+                rowNumber++;
                 for (int colCount = 0; colCount < Dt.Columns.Count; colCount++)
                 {
                     string val = "";
                     // Strips HTML-like tags before measuring, so markup does not widen a column.
                     // DBNull is not null and passes through as "".
                     if (row[colCount] != null) val = Regex.Replace(Convert.ToString(row[colCount]), "<(.|\n)*?>", String.Empty);
-                    collengt = val.Length;
-                    // result counts rows from 1; the first row seeds the per-column lists, later
+                    colLength = val.Length;
+                    // rowNumber counts rows from 1; the first row seeds the per-column lists, later
                     // rows update them.
-                    if (result == 1)
+                    if (rowNumber == 1)
                     {
-                        avg.Add(collengt);
-                        max.Add(collengt);
-                        longestWord.Add(getLongestWordLength(val, result - 1, colCount, true));
-                        measure.Add(Convert.ToInt32(objGraphics.MeasureString(val, FontCells[result - 1][colCount]).Width / adjustementMeasureStringPixel));
+                        avg.Add(colLength);
+                        max.Add(colLength);
+                        longestWord.Add(getLongestWordLength(val, rowNumber - 1, colCount, true));
+                        measure.Add(Convert.ToInt32(objGraphics.MeasureString(val, FontCells[rowNumber - 1][colCount]).Width / adjustementMeasureStringPixel));
                     }
                     else
                     {
                         // Running integer mean: the mean so far times (n-1), plus the new length,
                         // divided by n. Each step truncates, e.g. lengths 3 and 4 give (3*1+4)/2 =
                         // 3.
-                        avg[colCount] = ((int)avg[colCount] * (result - 1) + collengt) / result;
-                        if ((int)max[colCount] < collengt)
-                            max[colCount] = collengt;
-                        collengt = getLongestWordLength(val, result - 1, colCount, true);
-                        if ((int)longestWord[colCount] < collengt)
-                            longestWord[colCount] = collengt;
-                        collengt = Convert.ToInt32(objGraphics.MeasureString(val, FontCells[result - 1][colCount]).Width / adjustementMeasureStringPixel);
-                        if ((int)measure[colCount] < collengt)
-                            measure[colCount] = collengt;
+                        avg[colCount] = ((int)avg[colCount] * (rowNumber - 1) + colLength) / rowNumber;
+                        if ((int)max[colCount] < colLength)
+                            max[colCount] = colLength;
+                        colLength = getLongestWordLength(val, rowNumber - 1, colCount, true);
+                        if ((int)longestWord[colCount] < colLength)
+                            longestWord[colCount] = colLength;
+                        colLength = Convert.ToInt32(objGraphics.MeasureString(val, FontCells[rowNumber - 1][colCount]).Width / adjustementMeasureStringPixel);
+                        if ((int)measure[colCount] < colLength)
+                            measure[colCount] = colLength;
                     }
                 }
             }
@@ -922,14 +922,14 @@ namespace APIReport
                             colWidth[avgCheck] = colWidth[avgCheck] - Convert.ToInt32(Convert.ToDouble(colWidth[avgCheck] - 2 * CellPaddingHorizontal - (int)measure[avgCheck]) * Convert.ToDouble(neededOversize) / Convert.ToDouble(substractionToWhite));
 
                         if ((int)measure[avgCheck] > colWidth[avgCheck])
-                            colWidth[avgCheck] = colWidth[avgCheck] + (int)measure[avgCheck] - colWidth[avgCheck];
+                            colWidth[avgCheck] = (int)measure[avgCheck];
                     }
                     else //calculation - take the needed stuff and redistribute (based on the  surplus space)
                     {
                         // Otherwise roomy columns shrink to their measured width plus padding, and tight
                         // columns grow by their shortfall times the slack/shortfall ratio.
                         if (colWidth[avgCheck] > (int)measure[avgCheck])
-                            colWidth[avgCheck] = colWidth[avgCheck] + (int)measure[avgCheck] + 2 * CellPaddingHorizontal - colWidth[avgCheck];
+                            colWidth[avgCheck] = (int)measure[avgCheck] + 2 * CellPaddingHorizontal;
 
                         if ((int)measure[avgCheck] > colWidth[avgCheck])
                             colWidth[avgCheck] = colWidth[avgCheck] + Convert.ToInt32(Convert.ToDouble((int)measure[avgCheck] - (colWidth[avgCheck] - 2 * CellPaddingHorizontal)) * Convert.ToDouble(substractionToWhite) / Convert.ToDouble(neededOversize));
@@ -945,7 +945,7 @@ namespace APIReport
             {
                 // Minimum width is the widest single word plus both paddings plus 2, so no word
                 // has to be broken. With word 40 and padding 6: 40+12+2 = 54.
-                int check = Convert.ToInt32(Convert.ToDouble((int)longestWord[avgCheck])) + 2 * CellPaddingHorizontal + 2;
+                int check = (int)longestWord[avgCheck] + 2 * CellPaddingHorizontal + 2;
                 colWidthMin[avgCheck] = check;
                 if (colWidth[avgCheck] < check)
                 {
@@ -961,7 +961,7 @@ namespace APIReport
             int cnt = colWidth.Length - discount;
             for (avgCheck = 0; avgCheck < colWidth.Length; avgCheck++)
             {
-                int check = Convert.ToInt32(Convert.ToDouble((int)longestWord[avgCheck])) + 2 * CellPaddingHorizontal + 2;
+                int check = (int)longestWord[avgCheck] + 2 * CellPaddingHorizontal + 2;
                 // Columns sitting exactly at their minimum are skipped; each other column takes an
                 // equal share of what is still owed, capped so it never drops below its minimum.
                 if (!(colWidth[avgCheck] == check))
@@ -1080,8 +1080,8 @@ namespace APIReport
                     // value and fails for columns whose type cannot hold a string.
                     if (Convert.ToInt32(objGraphics.MeasureString(dt.Rows[rowC][colC].ToString(), FontCells[rowC][colC]).Width / adjustementMeasureStringPixel) > colWidth[colC] - 2 * CellPaddingHorizontal)
                     {
-                        //change the content of the column name !
-                        string ColumnNameAfter = "";
+                        //change the content of the cell !
+                        string contentAfter = "";
                         string temp = "";
                         // count is reused from the sum loop above, which has already finished.
                         for (count = 0; count < dt.Rows[rowC][colC].ToString().Length; count++)
@@ -1089,14 +1089,14 @@ namespace APIReport
                             string ch = dt.Rows[rowC][colC].ToString().Substring(count, 1);
                             if (Convert.ToInt32(objGraphics.MeasureString(temp + ch, FontCells[rowC][colC]).Width / adjustementMeasureStringPixel) > colWidth[colC] - 2 * CellPaddingHorizontal)
                             {
-                                ColumnNameAfter = ColumnNameAfter + temp + "\r\n";
+                                contentAfter = contentAfter + temp + "\r\n";
                                 temp = ch;
                             }
                             else
                                 temp += ch;
                         }
-                        ColumnNameAfter += temp;
-                        dt.Rows[rowC][colC] = ColumnNameAfter;
+                        contentAfter += temp;
+                        dt.Rows[rowC][colC] = contentAfter;
 
                     }
                 }
@@ -1151,13 +1151,13 @@ namespace APIReport
             // The start minus end difference per channel; each column moves by diff/(cols-1),
             // truncated before multiplying. For 255 -> 241 over 5 columns: 14/4 = 3, so column 4
             // gets 255-12 = 243, not 241.
-            int red = Convert.ToInt32(oddColorStart.R) - Convert.ToInt32(oddColorEnd.R);
-            int green = Convert.ToInt32(oddColorStart.G) - Convert.ToInt32(oddColorEnd.G);
-            int blue = Convert.ToInt32(oddColorStart.B) - Convert.ToInt32(oddColorEnd.B);
+            int red = oddColorStart.R - oddColorEnd.R;
+            int green = oddColorStart.G - oddColorEnd.G;
+            int blue = oddColorStart.B - oddColorEnd.B;
 
-            int red2 = Convert.ToInt32(evenColorStart.R) - Convert.ToInt32(evenColorEnd.R);
-            int green2 = Convert.ToInt32(evenColorStart.G) - Convert.ToInt32(evenColorEnd.G);
-            int blue2 = Convert.ToInt32(evenColorStart.B) - Convert.ToInt32(evenColorEnd.B);
+            int red2 = evenColorStart.R - evenColorEnd.R;
+            int green2 = evenColorStart.G - evenColorEnd.G;
+            int blue2 = evenColorStart.B - evenColorEnd.B;
             BgColorCells = new Color[Dt.Rows.Count][];
             for (int rowC = 0; rowC < dt.Rows.Count; rowC++)
             {
@@ -1171,12 +1171,12 @@ namespace APIReport
                         // With one column the divisor cols-1 would be zero, so the end colour is
                         // used directly.
                         if (Dt.Columns.Count == 1) BgColorCells[rowC][colC] = oddColorEnd;
-                        else BgColorCells[rowC][colC] = Color.FromArgb(Convert.ToInt32(oddColorStart.R) - red / (Dt.Columns.Count - 1) * colC, Convert.ToInt32(oddColorStart.G) - green / (Dt.Columns.Count - 1) * colC, Convert.ToInt32(oddColorStart.B) - blue / (Dt.Columns.Count - 1) * colC);
+                        else BgColorCells[rowC][colC] = Color.FromArgb(oddColorStart.R - red / (Dt.Columns.Count - 1) * colC, oddColorStart.G - green / (Dt.Columns.Count - 1) * colC, oddColorStart.B - blue / (Dt.Columns.Count - 1) * colC);
                     }
                     else
                     {
                         if (Dt.Columns.Count == 1) BgColorCells[rowC][colC] = evenColorEnd;
-                        else BgColorCells[rowC][colC] = Color.FromArgb(Convert.ToInt32(evenColorStart.R) - red2 / (Dt.Columns.Count - 1) * colC, Convert.ToInt32(evenColorStart.G) - green2 / (Dt.Columns.Count - 1) * colC, Convert.ToInt32(evenColorStart.B) - blue2 / (Dt.Columns.Count - 1) * colC);
+                        else BgColorCells[rowC][colC] = Color.FromArgb(evenColorStart.R - red2 / (Dt.Columns.Count - 1) * colC, evenColorStart.G - green2 / (Dt.Columns.Count - 1) * colC, evenColorStart.B - blue2 / (Dt.Columns.Count - 1) * colC);
                     }
                 }
             }
