@@ -74,10 +74,10 @@ namespace Sample
             /************************************************************************/
             ReportSectionData data3 = new ReportSectionData(getData_2(), false);
             // Define a Painter
-            Painter painter2 = new Painter("0", ActionZone.cell, ConditionType.smaller, -1, (int)(data3.getDataTable().Columns.Count - 1), Color.Red);
+            Painter painter2 = new Painter("0", ActionZone.cell, ConditionType.smaller, -1, data3.getDataTable().Columns.Count - 1, Color.Red);
             // Both painters act on the same column with opposite conditions against "0", so each
             // body cell there gets at most one of the two colors.
-            Painter painter1 = new Painter("0", ActionZone.cell, ConditionType.bigger, -1, (int)(data3.getDataTable().Columns.Count - 1), Color.LightGreen);
+            Painter painter1 = new Painter("0", ActionZone.cell, ConditionType.bigger, -1, data3.getDataTable().Columns.Count - 1, Color.LightGreen);
             // Add Painters to the data object
             data3.addPainter(painter2);
             data3.addPainter(painter1);

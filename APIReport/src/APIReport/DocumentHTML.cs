@@ -223,17 +223,17 @@ namespace APIReport
             }
 
             //Gestion du cellPadding
-            string cellpaddingg = "";
+            string cellPadding = "";
             // When all three padding values are equal, one table-level cellpadding attribute is
             // used. Otherwise each cell gets CSS padding from the horizontal and vertical values
             // instead, so exactly one of the two paths applies.
             if (mySectionData.CellPadding == mySectionData.CellPaddingHorizontal && mySectionData.CellPadding == mySectionData.CellPaddingVertical)
             {
-                cellpaddingg = "cellpadding=\"" + mySectionData.CellPadding + "\"";
+                cellPadding = "cellpadding=\"" + mySectionData.CellPadding + "\"";
             }
             
             //On définit ici les bordures du tableau extérieur, etc pour we faire ressortir les tableaux dans les clients mails..
-            sb.Append("<table width=\"" + mySectionData.TotalWidth + "\" height=\"" + height + "\" " + cellpaddingg + " border=\"1\" cellspacing=\"0\" style=\"border-color:#" + getHtmlColor(mySectionData.OuterBorderColor) + ";font-size:11px; border-collapse:collapse\"");
+            sb.Append("<table width=\"" + mySectionData.TotalWidth + "\" height=\"" + height + "\" " + cellPadding + " border=\"1\" cellspacing=\"0\" style=\"border-color:#" + getHtmlColor(mySectionData.OuterBorderColor) + ";font-size:11px; border-collapse:collapse\"");
             //Si l'option sortable est activé, on l'ajoute en propriété du tableau !!
             if (sortable & mySectionData.ShowTitle) sb.Append("class = \"sortable\"");
             //On lui ajoute l'option highLight si l'on a choisit cette option pour ce tableau
